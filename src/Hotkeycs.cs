@@ -1,0 +1,29 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace MainDialog
+{
+    public class Hotkeycs
+    {
+         [DllImport("user32.dll")]
+        private static extern void keybd_event(Byte bVk, Byte bScan, UInt32 dwFlags, UIntPtr dwExtraInfo);
+        
+
+        /// <summary>
+        /// Start/Pause（Ctrl + P）
+        /// </summary>
+        public static void SetPlayPause()
+        {
+            
+            // Not locked, unlike GSensorKeyboardEventHelper. Flag 2 is key-up, and the keys are
+            // released in reverse order.
+            keybd_event(17, 0, 0, UIntPtr.Zero);    //ctrl 键位码是17
+
+            keybd_event(80, 0, 0, UIntPtr.Zero);        //P 键位码是80。
+
+            keybd_event(80, 0, 2, UIntPtr.Zero);        //键抬起
+
+            keybd_event(17, 0, 2, UIntPtr.Zero);    //键抬起
+        }
+    }
+}
