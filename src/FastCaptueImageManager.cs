@@ -8,7 +8,6 @@ using System.Threading;
 using System.Windows.Threading;
 using System.Runtime.InteropServices;
 
-using WMPLib;
 
 
 using System.Windows.Forms;

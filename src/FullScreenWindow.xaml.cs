@@ -6,7 +6,6 @@ using System.Windows.Media.Imaging;
 using System.Windows.Threading;
 using System.Windows.Interop;
 using System.Windows.Media.Animation;
-using WMPLib;
 
 
 using System.Drawing;

@@ -48,7 +48,7 @@ namespace MainDialog
                 var width = HiddenPartWidth;
                 System.Predicate<Screen> check = x =>
                 {
-                    var word = display1isMain ? Properties.Resource.STRING_TARGET_MONITOR : Properties.Resource.STRING_DISPLAY_MONITOR;
+                    var word = display1isMain ? Resource.STRING_TARGET_MONITOR : Resource.STRING_DISPLAY_MONITOR;
                     return x.DeviceName == word;
                 };
                 var first = Array.Find(System.Windows.Forms.Screen.AllScreens, check);
@@ -239,7 +239,7 @@ namespace MainDialog
             //「movie」がDisplay1-Slave、Display2-Master、の時
             Predicate<Screen> check = x =>
             {
-                var word = display1isMain ? Properties.Resource.STRING_TARGET_MONITOR : Properties.Resource.STRING_DISPLAY_MONITOR;
+                var word = display1isMain ? Resource.STRING_TARGET_MONITOR : Resource.STRING_DISPLAY_MONITOR;
                 return x.DeviceName == word;
             };
             var first = Array.Find(System.Windows.Forms.Screen.AllScreens, check);
@@ -313,7 +313,7 @@ namespace MainDialog
                 }
             }
         }
-        void CreateShowThumbnail(ShowThumbnail aaa)
+        void CreateShowThumbnail(FullScreenWindow aaa)
         {
             IntPtr button = new WindowInteropHelper(this).Handle;
             IntPtr thumbnail = new WindowInteropHelper(aaa).Handle;
@@ -330,7 +330,7 @@ namespace MainDialog
             }
         }
         IntPtr thumb = IntPtr.Zero;
-        void UpdateThumb(ShowThumbnail aaa)
+        void UpdateThumb(FullScreenWindow aaa)
         {
             if (thumb != IntPtr.Zero)
             {

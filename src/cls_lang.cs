@@ -1,8 +1,4 @@
-using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Net;
 using Microsoft.WindowsAPICodePack.Shell;
-using SimpleShow_USB;
-using SimpleShow_V7;
 using System;
 using System.Media;
 using System.Runtime.InteropServices;
@@ -15,7 +11,6 @@ using System.Windows.Forms;
 using System.Windows.Interop;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
-using updateWindow;
 using Window = System.Windows.Window;
 
 namespace MainDialog

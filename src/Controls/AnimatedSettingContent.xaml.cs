@@ -106,6 +106,7 @@ namespace MainDialog.Controls
 
         public void SetAnimatedTimerSec(int sec)
         {
+            _animatedTimerSec = sec;
         }
 
         public void SetOpenLidAnimated(bool autoPlay)

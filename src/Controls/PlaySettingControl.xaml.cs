@@ -1,4 +1,3 @@
-using MainDialog.DataModels;
 using System;
 using System.Linq;
 using System.Windows;
@@ -106,7 +105,7 @@ namespace MainDialog.Controls
         }
 
         /// <summary>
-        /// The slider shows only for Unknown; Image and every other type hide it.
+        /// The slider shows only for Video; Image and every other type hide it.
         /// </summary>
         public void ReloadPlaySetting(EPlayingFileType fileType)
         {
@@ -114,7 +113,7 @@ namespace MainDialog.Controls
             {
                 ScrollBarSeekToMediaPosition.Visibility = System.Windows.Visibility.Hidden;
             }
-            else if (fileType == EPlayingFileType.Unknown)
+            else if (fileType == EPlayingFileType.Video)
             {
                 ScrollBarSeekToMediaPosition.Visibility = System.Windows.Visibility.Visible;
             }
