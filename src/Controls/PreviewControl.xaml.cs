@@ -46,7 +46,7 @@ namespace MainDialog.Controls
             // no backslash, LastIndexOf returns -1 and the whole path is kept.
             this._fileName = filePath.Substring(filePath.LastIndexOf("\\") + 1, filePath.Length - filePath.LastIndexOf("\\") - 1);
 
-            if (fileType == EPlayingFileType.Slide)
+            if (fileType == EPlayingFileType.Slide || fileType == EPlayingFileType.Video)
             {
                 Image slidePic = new Image();
                 // Specify the file path.
