@@ -14,19 +14,12 @@ namespace MainDialog
         public static class User32
         {
             [StructLayout(LayoutKind.Sequential)]
-            public struct POINT
-            {
-                public int x;
-                public int y;
-            }
-
-            [StructLayout(LayoutKind.Sequential)]
             public struct CURSORINFO
             {
                 public int cbSize;
                 public int flags;
                 public IntPtr hCursor;
-                public POINT ptScreenPos;
+                public DwmManager.PSIZE ptScreenPos;
             }
 
             [StructLayout(LayoutKind.Sequential)]
