@@ -59,6 +59,7 @@ namespace MainDialog
         }
 
         private WriteableBitmap _curSource;
+        private Bitmap _shownFrame;
         public FastCaptueImageManager(System.Windows.Controls.Image image_Show, MainWindow.SlaveImageInfo slaveImageInfo, Dispatcher dispatcher,double widthPercent)
         {
             // Set before the thread starts so that its first iteration waits on the event instead
@@ -118,6 +119,7 @@ namespace MainDialog
             _slaveImageInfo.ExtendTop, _slaveImageInfo.ExtendWidth,
             _slaveImageInfo.ExtendHeight, true);
             WriteableBitmap destBitmap = new WriteableBitmap(bitmapSource);
+            constBuffer.Dispose();
 
             _image_Show.Source = destBitmap;
             _curSource = destBitmap;
@@ -181,7 +183,8 @@ namespace MainDialog
                                };
                 // Synchronous, so the frame has been handed to the UI thread before the next
                 // capture starts. The bitmap is not disposed here, because the source built in
-                // WritePixels still references it.
+                // WritePixels still references it. WritePixels disposes it when the next frame
+                // replaces it.
                 _dispatcher.Invoke(DispatcherPriority.DataBind,
                                new Action<object>(WritePixels),
                                objs
@@ -251,6 +254,11 @@ System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelForma
 
                 var source = new AliasedBitmapSource(bitmap);
                 _image_Show.Source = source;
+                if (_shownFrame != null)
+                {
+                    _shownFrame.Dispose();
+                }
+                _shownFrame = bitmap;
                 return;
             }
             try

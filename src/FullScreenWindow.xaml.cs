@@ -141,6 +141,12 @@ namespace MainDialog
         }
         protected override void OnClosed(EventArgs e)
         {
+            timer_.Stop();
+            if (thumb != IntPtr.Zero)
+            {
+                DwmManager.DwmUnregisterThumbnail(thumb);
+                thumb = IntPtr.Zero;
+            }
             base.OnClosed(e);
         }
         private SetTaskbarManager.AppBarStates _curStatus = SetTaskbarManager.AppBarStates.AlwaysOnTop;

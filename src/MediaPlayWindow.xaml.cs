@@ -191,8 +191,8 @@ namespace MainDialog
             if (_timer != null)
             {
 
-                // The Elapsed handler is detached before the close events, so no pending tick can
-                // post PlayNextOne to a closed window.
+                // The Elapsed handler is detached before the close events, and a tick already
+                // running finds _timer null in PlayNextOne, so a closed window does not advance.
                 _timer.Stop();
                 _timer.Elapsed -= new System.Timers.ElapsedEventHandler(timer__Elapsed);
                 _timer = null;
@@ -343,9 +343,10 @@ namespace MainDialog
                 var a = 0;
                 var b = 0;
                 // ActualWidth is in device-independent units and the destination rectangle is in
-                // pixels. 1.25 matches 125% scaling, so 800 becomes 1000.
-                var c = (int)(aaa.ActualWidth * 1.25);
-                var d = (int)(aaa.ActualHeight * 1.25);
+                // pixels. At 125% scaling the transform is 1.25, so 800 becomes 1000.
+                var toDevice = PresentationSource.FromVisual(aaa).CompositionTarget.TransformToDevice;
+                var c = (int)(aaa.ActualWidth * toDevice.M11);
+                var d = (int)(aaa.ActualHeight * toDevice.M22);
                 props.rcDestination = new DwmManager.Rect(a, b, c, d);
                 DwmManager.DwmUpdateThumbnailProperties(thumb, ref props);
             }
@@ -382,7 +383,7 @@ namespace MainDialog
         {
             // System.Timers.Timer fires on a pool thread. Stopping first keeps it from firing
             // again while the next item loads, and the next item restarts it.
-            _timer.Stop();
+            ((System.Timers.Timer)sender).Stop();
             try
             {
                 Action action = new Action(PlayNextOne);
@@ -399,6 +400,10 @@ namespace MainDialog
         }
         void PlayNextOne()
         {
+            if (_timer == null)
+            {
+                return;
+            }
             try
             {
                 // This is the only shown path that passes true, asking the listener to advance.

@@ -151,6 +151,7 @@ namespace MainDialog.Controls
                         ShellFile shellFile = ShellFile.FromFilePath(animatedList[i]);
                         System.Drawing.Bitmap fileThumb = shellFile.Thumbnail.ExtraLargeBitmap;
                         img.Source = FastCaptueImageManager.loadBitmap(fileThumb);
+                        fileThumb.Dispose();
                     }
 
                     // The path is stored even when the type is neither image nor video, in which
@@ -252,6 +253,7 @@ namespace MainDialog.Controls
                         ShellFile shellFile = ShellFile.FromFilePath(fileName);
                         System.Drawing.Bitmap fileThumb = shellFile.Thumbnail.ExtraLargeBitmap;
                         Cover3Image.Source = FastCaptueImageManager.loadBitmap(fileThumb);
+                        fileThumb.Dispose();
                     }
 
                     Cover3Image.OriPath = fileName;
@@ -316,6 +318,7 @@ namespace MainDialog.Controls
                     ShellFile shellFile = ShellFile.FromFilePath(fileName);
                     System.Drawing.Bitmap fileThumb = shellFile.Thumbnail.ExtraLargeBitmap;
                     Cover3Image.Source = FastCaptueImageManager.loadBitmap(fileThumb);
+                    fileThumb.Dispose();
                 }
 
                 Cover3Image.OriPath = fileName;

@@ -187,6 +187,10 @@ namespace MainDialog.Controls
             if (btn == this.ButtonChangeTimeUserDefine)
             {
                 src = "pack://application:,,,../Images/settings_timed_userdefined_hl.png";
+                if (this._tmpSec > 0)
+                {
+                    this._autoPlaySec = this._tmpSec;
+                }
 
                 // A null e marks a call from SetAutoSec. Calling SetAutoPlay(false) then would
                 // loop back through SetAutoSec(0) endlessly, so only a real click turns autoplay
@@ -206,27 +210,27 @@ namespace MainDialog.Controls
             }
             else if (btn == this.ButtonChangeTime2)
             {
+                this._autoPlaySec = 2;
                 this.SetAutoPlay(true);
                 src = "pack://application:,,,../Images/settings_timed_2sec_hl.png";
-                this._autoPlaySec = 2;
             }
             else if (btn == this.ButtonChangeTime3)
             {
+                this._autoPlaySec = 3;
                 this.SetAutoPlay(true);
                 src = "pack://application:,,,../Images/settings_timed_3sec_hl.png";
-                this._autoPlaySec = 3;
             }
             else if (btn == this.ButtonChangeTime5)
             {
+                this._autoPlaySec = 5;
                 this.SetAutoPlay(true);
                 src = "pack://application:,,,../Images/settings_timed_5sec_hl.png";
-                this._autoPlaySec = 5;
             }
             else if (btn == this.ButtonChangeTime10)
             {
+                this._autoPlaySec = 10;
                 this.SetAutoPlay(true);
                 src = "pack://application:,,,../Images/settings_timed_10sec_hl.png";
-                this._autoPlaySec = 10;
             }
 
             ImageBrush imgb = new ImageBrush();
@@ -248,8 +252,8 @@ namespace MainDialog.Controls
         private void UserDefineSecWindow_UserDefineSecOKEvent(int result)
         {
             // Zero and negative results are ignored. _tmpSec holds the result only while the
-            // handler runs. The handler gets a null e, so autoplay is left as is and the root
-            // dialog is not notified.
+            // handler runs, which stores it as the seconds. The handler gets a null e, so
+            // autoplay is left as is and the root dialog is not notified.
             if (result > 0)
             {
                 this._tmpSec = result;
