@@ -152,6 +152,7 @@ namespace MainDialog.Controls
                         System.Drawing.Bitmap fileThumb = shellFile.Thumbnail.ExtraLargeBitmap;
                         img.Source = FastCaptueImageManager.loadBitmap(fileThumb);
                         fileThumb.Dispose();
+                        shellFile.Dispose();
                     }
 
                     // The path is stored even when the type is neither image nor video, in which
@@ -254,6 +255,7 @@ namespace MainDialog.Controls
                         System.Drawing.Bitmap fileThumb = shellFile.Thumbnail.ExtraLargeBitmap;
                         Cover3Image.Source = FastCaptueImageManager.loadBitmap(fileThumb);
                         fileThumb.Dispose();
+                        shellFile.Dispose();
                     }
 
                     Cover3Image.OriPath = fileName;
@@ -319,6 +321,7 @@ namespace MainDialog.Controls
                     System.Drawing.Bitmap fileThumb = shellFile.Thumbnail.ExtraLargeBitmap;
                     Cover3Image.Source = FastCaptueImageManager.loadBitmap(fileThumb);
                     fileThumb.Dispose();
+                    shellFile.Dispose();
                 }
 
                 Cover3Image.OriPath = fileName;

@@ -56,6 +56,7 @@ namespace MainDialog.Controls
                 // loadBitmap must run before Dispose; swapping them would pass it a released
                 // bitmap.
                 bitmap.Dispose();
+                shellFile.Dispose();
                 bitmap = null;
                 this._source = new Uri(filePath, UriKind.RelativeOrAbsolute);
                 slidePic.Height = 80;

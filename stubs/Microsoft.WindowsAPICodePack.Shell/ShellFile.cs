@@ -1,13 +1,13 @@
 // Stand-in for the Windows API Code Pack's shell library, which NuGet does not serve here.
 // Only what the program calls: ShellFile.FromFilePath(path).Thumbnail.ExtraLargeBitmap, which
-// asks the Windows shell for the file's 256 x 256 thumbnail.
+// asks the Windows shell for the file's 256 x 256 thumbnail, and ShellFile.Dispose.
 using System;
 using System.Drawing;
 using System.Runtime.InteropServices;
 
 namespace Microsoft.WindowsAPICodePack.Shell
 {
-    public class ShellFile
+    public class ShellFile : IDisposable
     {
         private readonly string _path;
 
@@ -24,6 +24,12 @@ namespace Microsoft.WindowsAPICodePack.Shell
         public ShellThumbnail Thumbnail
         {
             get { return new ShellThumbnail(_path); }
+        }
+
+        // The library's ShellFile holds a native shell item until it is disposed; this one opens
+        // the shell item only inside ExtraLargeBitmap and releases it there.
+        public void Dispose()
+        {
         }
     }
 
