@@ -313,24 +313,24 @@ namespace MainDialog
                 }
             }
         }
-        void CreateShowThumbnail(FullScreenWindow aaa)
+        void CreateShowThumbnail(FullScreenWindow fullScreenWindow)
         {
-            IntPtr button = new WindowInteropHelper(this).Handle;
-            IntPtr thumbnail = new WindowInteropHelper(aaa).Handle;
+            IntPtr sourceHwnd = new WindowInteropHelper(this).Handle;
+            IntPtr destHwnd = new WindowInteropHelper(fullScreenWindow).Handle;
             // Any earlier registration is released so that only one thumbnail is kept in thumb.
             if (thumb != IntPtr.Zero)
             {
                 DwmManager.DwmUnregisterThumbnail(thumb);
             }
-            int returnValue = DwmManager.DwmRegisterThumbnail(thumbnail, button, out thumb);
+            int returnValue = DwmManager.DwmRegisterThumbnail(destHwnd, sourceHwnd, out thumb);
             // The return value is an HRESULT, and 0 is S_OK.
             if (returnValue == 0)
             {
-                UpdateThumb(aaa);
+                UpdateThumb(fullScreenWindow);
             }
         }
         IntPtr thumb = IntPtr.Zero;
-        void UpdateThumb(FullScreenWindow aaa)
+        void UpdateThumb(FullScreenWindow fullScreenWindow)
         {
             if (thumb != IntPtr.Zero)
             {
@@ -340,14 +340,12 @@ namespace MainDialog
                 props.fVisible = true;
                 props.dwFlags = DwmManager.DWM_TNP_VISIBLE | DwmManager.DWM_TNP_RECTDESTINATION | DwmManager.DWM_TNP_OPACITY;
                 props.opacity = 255;
-                var a = 0;
-                var b = 0;
                 // ActualWidth is in device-independent units and the destination rectangle is in
                 // pixels. At 125% scaling the transform is 1.25, so 800 becomes 1000.
-                var toDevice = PresentationSource.FromVisual(aaa).CompositionTarget.TransformToDevice;
-                var c = (int)(aaa.ActualWidth * toDevice.M11);
-                var d = (int)(aaa.ActualHeight * toDevice.M22);
-                props.rcDestination = new DwmManager.Rect(a, b, c, d);
+                var toDevice = PresentationSource.FromVisual(fullScreenWindow).CompositionTarget.TransformToDevice;
+                var right = (int)(fullScreenWindow.ActualWidth * toDevice.M11);
+                var bottom = (int)(fullScreenWindow.ActualHeight * toDevice.M22);
+                props.rcDestination = new DwmManager.Rect(0, 0, right, bottom);
                 DwmManager.DwmUpdateThumbnailProperties(thumb, ref props);
             }
         }
@@ -391,10 +389,10 @@ namespace MainDialog
                 // event handlers live.
                 this.Dispatcher.Invoke(action, null);
             }
-            catch (System.ComponentModel.Win32Exception w)
+            catch (System.ComponentModel.Win32Exception)
             {
             }
-            catch (Exception exception)
+            catch (Exception)
             {
             }
         }
