@@ -40,7 +40,7 @@ namespace MainDialog
         // lowercase hex digits for an int, so Substring(4, 4) keeps the low four and cannot run
         // past the end. For example, 0x0c0a becomes "00000c0a", then "0c0a". The digits must stay
         // lowercase because every branch test is an exact, case-sensitive string comparison.
-        string strGetDefault =  GetUserDefaultUILanguage().ToString("x8").Substring(4, 4); ;
+        string strGetDefault =  GetUserDefaultUILanguage().ToString("x8").Substring(4, 4);
 
         my_get_lang_string(strGetDefault);
       }
@@ -63,7 +63,6 @@ namespace MainDialog
     {
       // English
       if ((p_ID == "0400") || 
-          (p_ID == "0409")||
           (p_ID == "0409") ||
           (p_ID == "0c09") ||
           (p_ID == "1009"))

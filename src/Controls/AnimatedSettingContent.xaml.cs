@@ -52,7 +52,7 @@ namespace MainDialog.Controls
 
             // Scale factor relative to a 1536-pixel-wide primary screen. On a 1920-wide screen it
             // is 1.25, so each 285 x 70 cover becomes 356.25 x 87.5.
-            sc = (double)SystemParameters.PrimaryScreenWidth / 1536d;
+            sc = SystemParameters.PrimaryScreenWidth / 1536d;
 
             GridPreview.Margin = new Thickness(25 * sc, 0 * sc, 13 * sc, 0 * sc);
             CoverOptionsContent.FontSize = 16 * sc;
@@ -140,12 +140,11 @@ namespace MainDialog.Controls
 
                     if (contentType == EPlayingFileType.Image)
                     {
-                        img.Source = new BitmapImage(new Uri(animatedList[i])); ;
+                        img.Source = new BitmapImage(new Uri(animatedList[i]));
                     }
                     else if (contentType == EPlayingFileType.Video)
                     {
                         // Update image thumb node.
-                        System.Windows.Controls.Image value = new System.Windows.Controls.Image();
                         // Videos show the shell's extra-large thumbnail instead of a frame of
                         // their own.
                         ShellFile shellFile = ShellFile.FromFilePath(animatedList[i]);
@@ -160,8 +159,6 @@ namespace MainDialog.Controls
                     img.OriPath = animatedList[i];
                 }
             }
-
-            var animatedListCount = animatedList.Count;
         }
 
         /// <summary>
@@ -245,12 +242,11 @@ namespace MainDialog.Controls
 
                     if (contentType == EPlayingFileType.Image)
                     {
-                        Cover3Image.Source = new BitmapImage(new Uri(fileName)); ;
+                        Cover3Image.Source = new BitmapImage(new Uri(fileName));
                     }
                     else if (contentType == EPlayingFileType.Video)
                     {
                         // Update image thumb node.
-                        System.Windows.Controls.Image value = new System.Windows.Controls.Image();
                         ShellFile shellFile = ShellFile.FromFilePath(fileName);
                         System.Drawing.Bitmap fileThumb = shellFile.Thumbnail.ExtraLargeBitmap;
                         Cover3Image.Source = FastCaptueImageManager.loadBitmap(fileThumb);
@@ -316,7 +312,6 @@ namespace MainDialog.Controls
                 else if (contentType == EPlayingFileType.Video)
                 {
                     // Update image thumb node.
-                    System.Windows.Controls.Image value = new System.Windows.Controls.Image();
                     ShellFile shellFile = ShellFile.FromFilePath(fileName);
                     System.Drawing.Bitmap fileThumb = shellFile.Thumbnail.ExtraLargeBitmap;
                     Cover3Image.Source = FastCaptueImageManager.loadBitmap(fileThumb);

@@ -49,7 +49,7 @@ namespace MainDialog.Controls
             var hwnd = new System.Windows.Interop.WindowInteropHelper(this).Handle;
             // The tool-window style keeps the bar out of the taskbar and Alt+Tab; it replaces the
             // whole extended style.
-            SetWindowLong(hwnd, (int)GWL_EXSTYLE, WS_EX_TOOLWINDOW);
+            SetWindowLong(hwnd, GWL_EXSTYLE, WS_EX_TOOLWINDOW);
         }
 
         private EVideoPlayType _beforeScrollValueChangeStatus = EVideoPlayType.Stop;

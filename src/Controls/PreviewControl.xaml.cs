@@ -120,7 +120,7 @@ namespace MainDialog.Controls
 
             // Sizes scale against a 1536-pixel-wide primary screen: at 1920, sc is 1.25 and the
             // tile is 111.25 by 167.5.
-            sc = (double)SystemParameters.PrimaryScreenWidth / (double)1536;
+            sc = SystemParameters.PrimaryScreenWidth / 1536;
 
             StackPanelMain.Height = 89 * sc;
             StackPanelMain.Width = 134 * sc;

@@ -55,7 +55,7 @@ namespace MainDialog.Controls
 
             // Every size below is a design value for a 1536-pixel-wide screen, scaled by sc; on a
             // 1920-pixel screen sc is 1.25, so a width of 370 becomes 462.5.
-            sc = (double)SystemParameters.PrimaryScreenWidth / 1536;
+            sc = SystemParameters.PrimaryScreenWidth / 1536;
             GTitle.Height = 43.7 * sc;
             GTitle.Width = 370 * sc;
             GTitle.Margin = new Thickness(0 * sc, 10 * sc, 0 * sc, 17 * sc);

@@ -51,7 +51,7 @@ namespace MainDialog.Controls
 
             // This uses the same scale as the preview tiles, where 1536 pixels of screen width is
             // 1.0. At 1920 the headings are 20 and the buttons are 121.25 square.
-            sc = (double)SystemParameters.PrimaryScreenWidth / (double)1536;
+            sc = SystemParameters.PrimaryScreenWidth / 1536;
 
             AutoPlayContent.FontSize = 16 * sc;
             TransitionTimeContent.FontSize = 16 * sc;
