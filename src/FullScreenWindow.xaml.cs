@@ -111,10 +111,10 @@ namespace MainDialog
                 int marginTop = 0;
                 // The destination starts at the window origin. For example, an ActualWidth of 1920
                 // with a percent of 0.8 gives a right edge of 1536.
-                int xRatio = (int)(this.ActualWidth * _widthPercent);
-                int yRatio = (int)(this.ActualHeight * _heightPercent);
+                int right = (int)(this.ActualWidth * _widthPercent);
+                int bottom = (int)(this.ActualHeight * _heightPercent);
 
-                props.rcDestination = new DwmManager.Rect(marginLeft, marginTop, xRatio, yRatio);
+                props.rcDestination = new DwmManager.Rect(marginLeft, marginTop, right, bottom);
                 DwmManager.DwmUpdateThumbnailProperties(thumb, ref props);
             }
         }
@@ -132,10 +132,10 @@ namespace MainDialog
                 props.opacity = 255;
                 int marginLeft = 0;
                 int marginTop = 0;
-                int xRatio = (int)(this.ActualWidth * _widthPercent);
-                int yRatio = (int)(this.ActualHeight * _heightPercent);
+                int right = (int)(this.ActualWidth * _widthPercent);
+                int bottom = (int)(this.ActualHeight * _heightPercent);
 
-                props.rcDestination = new DwmManager.Rect(marginLeft, marginTop, xRatio, yRatio);
+                props.rcDestination = new DwmManager.Rect(marginLeft, marginTop, right, bottom);
                 DwmManager.DwmUpdateThumbnailProperties(thumb, ref props);
             }
         }

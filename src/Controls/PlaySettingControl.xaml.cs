@@ -24,10 +24,10 @@ namespace MainDialog.Controls
             ScrollBarSeekToMediaPosition.ValueChanged += new RoutedPropertyChangedEventHandler<double>(ScrollBarSeekToMediaPosition_ValueChanged);
             btnForeward.IsMouseCapturedChanged += new DependencyPropertyChangedEventHandler(btnForeward_IsMouseCapturedChanged);
             btnBackward.IsMouseCapturedChanged += new DependencyPropertyChangedEventHandler(btnBackward_IsMouseCapturedChanged);
-            _tmpThread = new System.Threading.Thread(SetForeBackWardEvent);
+            _foreBackWardThread = new System.Threading.Thread(SetForeBackWardEvent);
             // A background thread does not keep the process alive after the windows close.
-            _tmpThread.IsBackground = true;
-            _tmpThread.Start();
+            _foreBackWardThread.IsBackground = true;
+            _foreBackWardThread.Start();
             _scrollBarTimer.Interval = 500;
             _scrollBarTimer.Tick += new EventHandler(_scrollBarTimer_Tick);
             // Layout is designed for a 1536-wide primary screen and scaled from it; a 1920-wide
@@ -249,6 +249,6 @@ namespace MainDialog.Controls
             }
         }
         private EVideoPlayType _playSettingType;
-        private System.Threading.Thread _tmpThread;
+        private System.Threading.Thread _foreBackWardThread;
     }
 }
