@@ -21,8 +21,8 @@ namespace MainDialog
             lock (syncRoot_)
             {
 
-                keybd_event(0x5b, 0, 0, UIntPtr.Zero);   //Windows key Down 
-                keybd_event(0x5b, 0, 0x02, UIntPtr.Zero);  //Windows key up
+                keybd_event((byte)Keys.LWin, 0, 0, UIntPtr.Zero);   //Windows key Down 
+                keybd_event((byte)Keys.LWin, 0, 0x02, UIntPtr.Zero);  //Windows key up
             }
 
         }
@@ -32,11 +32,11 @@ namespace MainDialog
             lock (syncRoot_)
             {
 
-                keybd_event(0x5B, 0, 0, UIntPtr.Zero);   //Push down Window key
+                keybd_event((byte)Keys.LWin, 0, 0, UIntPtr.Zero);   //Push down Window key
                 // Here the Windows key is released before the letter. In the D and M shortcuts the
                 // letter is released first.
                 keybd_event((byte)Keys.O, 0, 0, UIntPtr.Zero);
-                keybd_event(0x5B, 0, 0x02, UIntPtr.Zero);
+                keybd_event((byte)Keys.LWin, 0, 0x02, UIntPtr.Zero);
                 keybd_event((byte)Keys.O, 0, 0x02, UIntPtr.Zero);
             }
         }
@@ -46,9 +46,9 @@ namespace MainDialog
             lock (syncRoot_)
             {
 
-                keybd_event(0x5B, 0, 0, UIntPtr.Zero);   //Push down Window key
+                keybd_event((byte)Keys.LWin, 0, 0, UIntPtr.Zero);   //Push down Window key
                 keybd_event((byte)Keys.P, 0, 0, UIntPtr.Zero);
-                keybd_event(0x5B, 0, 0x02, UIntPtr.Zero);
+                keybd_event((byte)Keys.LWin, 0, 0x02, UIntPtr.Zero);
                 keybd_event((byte)Keys.P, 0, 0x02, UIntPtr.Zero);
             }
         }
@@ -59,12 +59,12 @@ namespace MainDialog
             {
 
                 // Presses Ctrl, Alt (Keys.Menu) and Up, then releases them in reverse order.
-                keybd_event(0x11, 0, 0, UIntPtr.Zero);   //Push down Ctrl key
+                keybd_event((byte)Keys.ControlKey, 0, 0, UIntPtr.Zero);   //Push down Ctrl key
                 keybd_event((byte)Keys.Menu, 0, 0, UIntPtr.Zero);
                 keybd_event((byte)Keys.Up, 0, 0, UIntPtr.Zero);
                 keybd_event((byte)Keys.Up, 0, 0x02, UIntPtr.Zero);
                 keybd_event((byte)Keys.Menu, 0, 0x02, UIntPtr.Zero);
-                keybd_event(0x11, 0, 0x02, UIntPtr.Zero);
+                keybd_event((byte)Keys.ControlKey, 0, 0x02, UIntPtr.Zero);
             }
         }
 
@@ -74,10 +74,10 @@ namespace MainDialog
             lock (syncRoot_)
             {
 
-                keybd_event(0x5B, 0, 0, UIntPtr.Zero);   //Push down Window key
+                keybd_event((byte)Keys.LWin, 0, 0, UIntPtr.Zero);   //Push down Window key
                 keybd_event((byte)Keys.D, 0, 0, UIntPtr.Zero);
                 keybd_event((byte)Keys.D, 0, 0x02, UIntPtr.Zero);
-                keybd_event(0x5B, 0, 0x02, UIntPtr.Zero);
+                keybd_event((byte)Keys.LWin, 0, 0x02, UIntPtr.Zero);
             }
         }
 
@@ -86,10 +86,10 @@ namespace MainDialog
             lock (syncRoot_)
             {
 
-                keybd_event(0x5B, 0, 0, UIntPtr.Zero);   //Push down Window key
+                keybd_event((byte)Keys.LWin, 0, 0, UIntPtr.Zero);   //Push down Window key
                 keybd_event((byte)Keys.M, 0, 0, UIntPtr.Zero);
                 keybd_event((byte)Keys.M, 0, 0x02, UIntPtr.Zero);
-                keybd_event(0x5B, 0, 0x02, UIntPtr.Zero);
+                keybd_event((byte)Keys.LWin, 0, 0x02, UIntPtr.Zero);
             }
         }
 

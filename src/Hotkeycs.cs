@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 
 namespace MainDialog
 {
@@ -17,13 +18,13 @@ namespace MainDialog
             
             // Not locked, unlike GSensorKeyboardEventHelper. Flag 2 is key-up, and the keys are
             // released in reverse order.
-            keybd_event(17, 0, 0, UIntPtr.Zero);    //ctrl 键位码是17
+            keybd_event((byte)Keys.ControlKey, 0, 0, UIntPtr.Zero);    //ctrl 键位码是17
 
-            keybd_event(80, 0, 0, UIntPtr.Zero);        //P 键位码是80。
+            keybd_event((byte)Keys.P, 0, 0, UIntPtr.Zero);        //P 键位码是80。
 
-            keybd_event(80, 0, 2, UIntPtr.Zero);        //键抬起
+            keybd_event((byte)Keys.P, 0, 2, UIntPtr.Zero);        //键抬起
 
-            keybd_event(17, 0, 2, UIntPtr.Zero);    //键抬起
+            keybd_event((byte)Keys.ControlKey, 0, 2, UIntPtr.Zero);    //键抬起
         }
     }
 }
